@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+
+namespace de.BrileTia.Core.Text
+{
+  public static class JoinHelper
+  {
+    public static void Join<T>(IEnumerable<T> list,Action writeSeperator,Action<T> writeValue)
+    {
+      using (var it = list.GetEnumerator())
+      {
+        if (!it.MoveNext())
+          return;
+
+        writeValue(it.Current);
+
+        while (it.MoveNext())
+        {
+          writeSeperator();
+          writeValue(it.Current);
+        }
+      }
+    }
+  }
+}
