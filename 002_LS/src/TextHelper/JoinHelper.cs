@@ -5,7 +5,7 @@ namespace de.BrileTia.Core.Text
 {
   public static class JoinHelper
   {
-    public static void Join<T>(IEnumerable<T> list,Action writeSeperator,Action<T> writeValue)
+    public static void Join<T>(this IEnumerable<T> list,Action writeSeperator,Action<T> writeValue)
     {
       using (var it = list.GetEnumerator())
       {

@@ -101,6 +101,33 @@ namespace de.BrileTia.Core.UI
   /// <summary>
   /// A Basic The Delegate Command Class, whith CanExecute Support
   /// </summary>
+  public class RelayICommand : RelayICommand<object>
+  {
+    /// <summary>
+    /// Initializs an new Instance of this class.
+    /// </summary>
+    /// <param name="canExecute">The CanExecuteCallback cb</param>
+    /// <param name="execute">The ExecutedCallback cb</param>
+    public RelayICommand(Predicate<object> canExecute, Action<object> execute) : base(canExecute, execute)
+    {
+    }
+
+    /// <summary>
+    /// Initializs an new Instance of this class.
+    /// </summary>
+    /// <param name="execute">The ExecutedCallback cb</param>
+    public RelayICommand(Action<object> execute) : base(execute)
+    {
+    }
+
+    protected RelayICommand()
+    {
+    }
+  }
+
+  /// <summary>
+  /// A Basic The Delegate Command Class, whith CanExecute Support
+  /// </summary>
   /// <typeparam name="T">The Parameter Type for this Command</typeparam>
   public class RelayICommand<T> : RelayICommandBase<T>
   {
