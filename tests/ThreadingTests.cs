@@ -1,0 +1,42 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using de.BrileTia.Core;
+using de.BrileTia.Core.Threading;
+using Xunit;
+
+namespace LS.Tests
+{
+    public class ThreadingTests
+    {
+        [Fact]
+        public void SecondAppMutexSendsTheOpenCommandToTheFirst()
+        {
+            string name = "LSTest" + Guid.NewGuid().ToString("N");
+            var server = AppMutex.Get(name);
+            Assert.False(server.Exists);
+            var received = new TaskCompletionSource<string>();
+            server.OpenRequest += (s, command) => received.TrySetResult(command);
+            Assert.Throws<InvalidOperationException>(() => server.SendOpenCommand("x"));
+
+            using (var client = AppMutex.Get(name))
+            {
+                Assert.True(client.Exists);
+                client.SendOpenCommand("OpenMainWindow");
+            }
+            Assert.True(received.Task.Wait(5000));
+            Assert.Equal("OpenMainWindow", received.Task.Result);
+        }
+
+        [Fact]
+        public void ExecutesInASTAThread()
+        {
+            Assert.Equal(ApartmentState.STA, TaskHelper.ExecuteInSTAThread(() => Thread.CurrentThread.GetApartmentState()).WaitForResult());
+            bool ran = false;
+            TaskHelper.ExecuteInSTAThread(() => { ran = true; }).Wait();
+            Assert.True(ran);
+            var failed = TaskHelper.ExecuteInSTAThread<int>(() => throw new InvalidOperationException("sta"));
+            Assert.Equal("sta", Assert.Throws<InvalidOperationException>(() => failed.WaitForResult()).Message);
+        }
+    }
+}
