@@ -54,6 +54,8 @@ namespace LS.Tests
             Assert.Equal(0, arr.GetOrDefault(3));
             Assert.Equal(new[] { 1, 9, 2, 3 }, arr.Insert(new[] { 9 }, 1));
             Assert.Equal(new[] { 2, 3 }, arr.SubArray(1));
+            Assert.Equal(new[] { 2, 3, 4 }, Enumerable.Range(0, 7).ToList().SubList(2, 3));
+            Assert.Equal(new[] { 0, 1 }, Enumerable.Range(0, 7).ToList().SubList(2));
             var target = new int[4];
             arr.SetToArray(target, 2);
             Assert.Equal(new[] { 0, 0, 1, 2 }, target);

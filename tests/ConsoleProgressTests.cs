@@ -41,6 +41,10 @@ namespace LS.Tests
                     Assert.True(progress.HasStarted);
                     Assert.False(progress.HasFinished);
                 }
+                using (var unsized = new ConsoleProgress { Max = 3 })
+                {
+                    Assert.Equal(1, unsized.Increment());
+                }
             }
             finally
             {

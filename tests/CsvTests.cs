@@ -48,5 +48,14 @@ namespace LS.Tests
             Assert.Equal("a;\"b;c\";d" + Environment.NewLine, writer.ToString());
             Assert.Equal(line, CSVUtility.ReadNextCSVLine(new StringReader(writer.ToString()), ';'));
         }
+
+        [Fact]
+        public void CSVWriterWritesMappableObjectsUnderTheirHeader()
+        {
+            var writer = new StringWriter();
+            CSVWriter.Write(writer, new[] { new Row { Id = 1, Name = "a;b" }, new Row { Id = 2, Name = null } }, ';', true);
+            var lines = writer.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+            Assert.Equal(new[] { "Id;Name", "1;\"a;b\"", "2;", "" }, lines);
+        }
     }
 }

@@ -41,6 +41,15 @@ namespace LS.Tests
             public int X { get; set; }
         }
 
+        public class Node : MappableObject
+        {
+            [Mappable, PrimaryKey]
+            public int Id { get; set; }
+
+            [Mappable, Relation(typeof(Node), nameof(Id))]
+            public int ParentId { get; set; }
+        }
+
         [Fact]
         public void MapsDictionariesAndDataRecordsByMappableNames()
         {
@@ -99,6 +108,10 @@ namespace LS.Tests
             Assert.Equal(nameof(Order.CustomerId), right.Property.Name);
             var ex = Assert.Throws<RelationNotFoundException>(() => MappableObject.GetRelation<Customer, Unrelated>(out left, out right));
             Assert.Contains(typeof(Unrelated).FullName, ex.Message);
+
+            Assert.True(MappableObject.TryGetRelation<Node, Node>(out left, out right));
+            Assert.Equal(nameof(Node.ParentId), left.Property.Name);
+            Assert.Equal(nameof(Node.Id), right.Property.Name);
 
             var fk = MappableObject.GetMap(typeof(Order)).FindFieldByPropertyName(nameof(Order.CustomerId)).ForeignKey;
             Assert.Equal(typeof(Customer), fk.Type);

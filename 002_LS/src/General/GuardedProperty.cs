@@ -45,7 +45,7 @@ namespace de.BrileTia.Core.Mapper
       var relAttr = Attribute.GetCustomAttribute(prop, typeof(RelationAttribute)) as RelationAttribute;
       if (relAttr != null)
       {
-        if (relAttr.Type.IsAssignableFrom(prop.DeclaringType))
+        if (!relAttr.Type.IsAssignableFrom(prop.DeclaringType))
         {
           _Relation = RelationInfo.Create(relAttr.Type, relAttr.PropertyName);
           relationInitialized = true;

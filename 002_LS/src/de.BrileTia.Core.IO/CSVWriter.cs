@@ -25,7 +25,7 @@ namespace de.BrileTia.Core.IO
                 WriteHeader<T>(writer, seperator);
             foreach (var item in list)
             {
-                writer.Join(item.GetValues(false), seperator.ToString(), i => CSVUtility.Escape(i.Value?.ToString() ?? string.Empty, seperator));
+                writer.Join(item.GetValues(true), seperator.ToString(), i => CSVUtility.Escape(i.Value?.ToString() ?? string.Empty, seperator));
                 writer.WriteLine();
             }
         }

@@ -8,7 +8,7 @@ namespace de.BrileTia.Core
     public class ConsoleProgress : IDisposable
     {
         private int _BarWidth = 20;
-        private long _DrawEveryXIncrements;
+        private long _DrawEveryXIncrements = 1;
         private long _Max;
         private string _Message;
         private long _Value;

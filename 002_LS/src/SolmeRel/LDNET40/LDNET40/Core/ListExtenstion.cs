@@ -15,7 +15,7 @@ namespace de.BrileTia.Core
         public static List<T> SubList<T>(this IList<T> source, int start, int length)
         {
             List<T> list = new List<T>();
-            for (int i = start; i < length; i++)
+            for (int i = start; i < start + length; i++)
                 list.Add(source[i]);
             return list;
         }
