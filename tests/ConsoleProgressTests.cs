@@ -51,6 +51,7 @@ namespace LS.Tests
                 Console.SetOut(old);
             }
             Assert.Contains("[=====     ] 49% - Import", output.ToString());
+            Assert.Contains("[==========] 100%" + Environment.NewLine, output.ToString());
             Assert.DoesNotContain("100% - Import", output.ToString());
         }
     }

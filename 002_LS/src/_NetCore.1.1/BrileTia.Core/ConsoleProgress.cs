@@ -134,10 +134,10 @@ namespace de.BrileTia.Core
             if (this.isDisposed)
                 return;
 
-            this.isDisposed = true;
             this.AutoDraw = false;
             this.Value = this.Max;
             this.Draw();
+            this.isDisposed = true;
             Console.WriteLine();
 
             this.OnDispose();
