@@ -86,7 +86,7 @@ namespace ToolChooser
         {
             if (e == AppMutexOpenMainWindowCommand)
             {
-                ((App)Current).OpenMainWindow();
+                Current.Dispatcher.Invoke(() => ((App)Current).OpenMainWindow());
             }
         }
 
