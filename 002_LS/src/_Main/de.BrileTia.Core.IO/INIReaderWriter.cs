@@ -71,10 +71,11 @@ namespace de.BrileTia.Core.IO
             foreach (var raw in File.ReadAllLines(file))
             {
                 string line = raw.Trim();
+                int eq = line.IndexOf('=');
                 if (line.StartsWith("[") && line.EndsWith("]"))
                     group = line.Substring(1, line.Length - 2);
-                else if (group != null && line.IndexOf('=') > 0 && !line.StartsWith(";"))
-                    GetOrAddGroup(group).AddSetValue(line.Substring(0, line.IndexOf('=')).Trim(), line.Substring(line.IndexOf('=') + 1).Trim());
+                else if (group != null && eq > 0 && !line.StartsWith(";"))
+                    GetOrAddGroup(group).AddSetValue(line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim());
             }
         }
 
