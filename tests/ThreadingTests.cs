@@ -26,6 +26,7 @@ namespace LS.Tests
             }
             Assert.True(received.Task.Wait(5000));
             Assert.Equal("OpenMainWindow", received.Task.Result);
+            Assert.True(Task.Run(() => server.Dispose()).Wait(5000));
         }
 
         [Fact]

@@ -80,14 +80,8 @@ namespace de.BrileTia.Core.Threading
         if (disposing)
         {
           mutex.Dispose();
-          if (pipeWaitforConnectionResult != null)
-          {
-            pipeServer.EndWaitForConnection(pipeWaitforConnectionResult);
-          }
-          if (pipeReadResult != null)
-          {
-            pipeServer.EndRead(pipeReadResult);
-          }
+          // Closing the pipe ends a pending wait or read; its callback then stops
+          pipeServer?.Dispose();
         }
         disposedValue = true;
       }
@@ -95,7 +89,14 @@ namespace de.BrileTia.Core.Threading
 
     private void pipe_Connected(IAsyncResult ar)
     {
-      pipeServer.EndWaitForConnection(ar);
+      try
+      {
+        pipeServer.EndWaitForConnection(ar);
+      }
+      catch (ObjectDisposedException)
+      {
+        return;
+      }
       pipeWaitforConnectionResult = null;
       var state = new ReadState
       {
@@ -108,7 +109,15 @@ namespace de.BrileTia.Core.Threading
     private void pipe_Receive(IAsyncResult ar)
     {
       var state = (ReadState)ar.AsyncState;
-      var length = pipeServer.EndRead(ar);
+      int length;
+      try
+      {
+        length = pipeServer.EndRead(ar);
+      }
+      catch (ObjectDisposedException)
+      {
+        return;
+      }
       if (length > 0)
       {
         var lastBlock = false;
