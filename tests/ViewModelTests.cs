@@ -23,6 +23,29 @@ namespace LS.Tests
             }
         }
 
+        // An async void method hands its exception to the SynchronizationContext, as WPF's dispatcher gets it
+        private class ErrorCollectingContext : SynchronizationContext
+        {
+            public readonly ManualResetEventSlim Failed = new ManualResetEventSlim();
+            public System.Exception Error;
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    try
+                    {
+                        d(state);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Error = ex;
+                        Failed.Set();
+                    }
+                });
+            }
+        }
+
         [Fact]
         public void NotifyBaseHoldsEventsDuringInit()
         {
@@ -76,6 +99,22 @@ namespace LS.Tests
             SpinWait.SpinUntil(() => !command.IsRunning, 5000);
             Assert.True(command.CanExecute(null));
             Assert.Equal("p", parameter);
+
+            var failing = new TaskRelayICommand((p, dispatcher) => throw new System.InvalidOperationException("task"));
+            var context = new ErrorCollectingContext();
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(context);
+            try
+            {
+                failing.Execute(null);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+            Assert.True(context.Failed.Wait(5000));
+            Assert.Equal("task", context.Error.Message);
+            Assert.False(failing.IsRunning);
         }
 
         [Fact]

@@ -75,6 +75,7 @@ namespace de.BrileTia.Core.UI
         {
           UpdateCanExecute(parameter);
         }
+        t.GetAwaiter().GetResult();
       });
     }
 
