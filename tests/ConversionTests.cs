@@ -65,6 +65,12 @@ namespace LS.Tests
             var xml = item.DeepCloneXML();
             Assert.Equal("a", xml.Name);
             Assert.Equal(item.Numbers, xml.Numbers);
+            item.Name = "ä";
+            string utf16 = item.XmlSerializeString(System.Text.Encoding.Unicode);
+            Assert.Contains("<Name>ä</Name>", utf16);
+            Assert.Equal("ä", utf16.XmlDeserialize<Item>(System.Text.Encoding.Unicode).Name);
+            Assert.StartsWith("<?xml", item.XmlSerializeString(), StringComparison.Ordinal);
+            item.Name = "a";
 
             var shallow = item.CloneProperties();
             Assert.Same(item.Numbers, shallow.Numbers);
@@ -80,7 +86,8 @@ namespace LS.Tests
             Assert.True(item.PropertiesAreEqual(shallow));
             shallow.Name = "b";
             Assert.False(item.PropertiesAreEqual(shallow));
-            Assert.True(item.PropertiesAreEqual(null));
+            Assert.False(item.PropertiesAreEqual(null));
+            Assert.False(((Item)null).PropertiesAreEqual(item));
 
             Assert.True(0.IsDefaultValue());
             Assert.True(((object)null).IsDefaultValue());
@@ -101,6 +108,8 @@ namespace LS.Tests
             Assert.True(typeof(List<int>).ImplementsInterface(typeof(IList<int>)));
             Assert.False(typeof(string).ImplementsInterface(typeof(IList<int>)));
             Assert.Throws<ArgumentException>(() => typeof(string).ImplementsInterface(typeof(object)));
+            Assert.Equal("ConversionTests", typeof(ConversionTests).GetLSDescription());
+            Assert.Throws<InvalidOperationException>(() => typeof(ConversionTests).GetLSDescription(true));
 
             Assert.True(typeof(Dictionary<string, int>).TryGetDicitonaryTypes(out var key, out var value));
             Assert.Equal(typeof(string), key);

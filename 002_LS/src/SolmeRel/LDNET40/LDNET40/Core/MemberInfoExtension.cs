@@ -35,7 +35,7 @@ namespace de.BrileTia.Core
             LSDescriptionAttribute attribute;
             if ((attribute = Attribute.GetCustomAttribute(info, typeof(LSDescriptionAttribute)) as LSDescriptionAttribute) == null)
             {
-                string message = "Attribute " + typeof(LSDescriptionAttribute).FullName + " was not found on " + info.DeclaringType.FullName + "." + info.Name;
+                string message = "Attribute " + typeof(LSDescriptionAttribute).FullName + " was not found on " + info.DeclaringType?.FullName + "." + info.Name;
                 if (throwOnNotFound)
                     throw new InvalidOperationException(message);
                 else

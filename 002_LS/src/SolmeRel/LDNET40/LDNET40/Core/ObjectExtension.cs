@@ -221,9 +221,9 @@ namespace de.BrileTia.Core
             if (left == null && right == null)
                 return true;
             if (left == null && right != null)
-                return true;
+                return false;
             if (left != null && right == null)
-                return true;
+                return false;
             if ((object)left == (object)right)
                 return true;
             PropertyInfo[] pi = left.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);

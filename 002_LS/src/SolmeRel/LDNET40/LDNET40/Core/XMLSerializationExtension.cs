@@ -42,7 +42,7 @@ namespace de.BrileTia.Core
             {
                 StreamWriter stream = new StreamWriter(mem, encoding);
                 XmlSerializer ser = new XmlSerializer(source.GetType(), extraTypes);
-                ser.Serialize(mem, source);
+                ser.Serialize(stream, source);
                 return mem.ToArray();
             }
         }
@@ -54,7 +54,7 @@ namespace de.BrileTia.Core
 
         public static string XmlSerializeString(this object source, Encoding encoding, params Type[] extraTypes)
         {
-            return encoding.GetString(source.XmlSerialize(encoding, extraTypes));
+            return encoding.GetString(source.XmlSerialize(encoding, extraTypes)).TrimStart('\uFEFF');
         }
 
         public static string XmlSerializeString(this object source, params Type[] extraTypes)
