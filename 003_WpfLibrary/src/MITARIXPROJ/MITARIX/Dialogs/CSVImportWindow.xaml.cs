@@ -373,7 +373,7 @@ namespace de.BrileTia.Metro.Dialogs {
                         } catch(Exception ex) {
                             LineCount = null;
                             HeaderFields = new MapElement[0];
-                            MetroMessageBox.Show(ex.ToString(), Window.TryFindResource("error")?.ToString(), MessageBoxButton.OK, MessageBoxImage.Information, WindowStartupLocation.CenterOwner);
+                            Window.Dispatcher.Invoke(() => MetroMessageBox.Show(ex.ToString(), Window.TryFindResource("error")?.ToString(), MessageBoxButton.OK, MessageBoxImage.Information, WindowStartupLocation.CenterOwner));
                         }
                         HeaderFieldsLoading = false;
                     });
