@@ -18,7 +18,7 @@ namespace de.BrileTia.Core.Threading
       mutex = new Mutex(true, name);
       Name = name;
       pipeServer = new NamedPipeServerStream(name, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
-      pipeWaitforConnectionResult = pipeServer.BeginWaitForConnection(pipe_Connected, null);
+      pipeServer.BeginWaitForConnection(pipe_Connected, null);
     }
 
     internal AppMutex(string name, Mutex m)
@@ -97,13 +97,12 @@ namespace de.BrileTia.Core.Threading
       {
         return;
       }
-      pipeWaitforConnectionResult = null;
       var state = new ReadState
       {
         buffer = new byte[4089],
         blocks = new List<byte[]>()
       };
-      pipeReadResult = pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
+      pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
     }
 
     private void pipe_Receive(IAsyncResult ar)
@@ -146,13 +145,12 @@ namespace de.BrileTia.Core.Threading
           OpenRequest?.Invoke(this, str);
 
           pipeServer.Disconnect();
-          pipeWaitforConnectionResult = pipeServer.BeginWaitForConnection(pipe_Connected, null);
-          pipeReadResult = null;
+          pipeServer.BeginWaitForConnection(pipe_Connected, null);
         }
         else //More Data
         {
           state.buffer = new byte[4089];
-          pipeReadResult = pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
+          pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
         }
       }
     }
@@ -166,7 +164,5 @@ namespace de.BrileTia.Core.Threading
     private readonly Mutex mutex;
     private readonly NamedPipeServerStream pipeServer;
     private bool disposedValue = false;
-    private IAsyncResult pipeReadResult;
-    private IAsyncResult pipeWaitforConnectionResult;    
   }
 }
