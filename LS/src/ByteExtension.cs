@@ -44,9 +44,9 @@ namespace de.BrileTia.Core
 
         public static Byte ClampByte(this Int64 val)
         {
-            if (val > (Int64)Byte.MaxValue)
+            if (val > Byte.MaxValue)
                 return Byte.MaxValue;
-            if (val < (Int64)Byte.MinValue)
+            if (val < Byte.MinValue)
                 return Byte.MinValue;
             return (Byte)val;
         }

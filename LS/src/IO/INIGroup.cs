@@ -67,11 +67,11 @@ namespace de.BrileTia.Core.IO
         /// <returns></returns>
         public IEnumerator<KeyValuePair<string, object>> GetEnumerator()
         {
-            return (IEnumerator<KeyValuePair<string, object>>)this.internalDictionary.GetEnumerator();
+            return this.internalDictionary.GetEnumerator();
         }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)internalDictionary.GetEnumerator();
+            return internalDictionary.GetEnumerator();
         }
 
         /// <summary>

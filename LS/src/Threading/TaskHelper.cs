@@ -9,7 +9,7 @@ namespace de.BrileTia.Core.Threading
   {
     public static Task ExecuteInSTAThread(Action act)
     {
-      return ExecuteInSTAThread<object>((Func<object>)(() => { act(); return null;}));
+      return ExecuteInSTAThread<object>(() => { act(); return null;});
     }
 
     public static Task<T> ExecuteInSTAThread<T>(Func<T> act)

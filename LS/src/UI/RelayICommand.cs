@@ -146,7 +146,7 @@ namespace de.BrileTia.Core.UI
     /// Initializs an new Instance of this class.
     /// </summary>
     /// <param name="execute">The ExecutedCallback cb</param>
-    public RelayICommand(Action<T> execute) : this(new Predicate<T>((T a) => true), execute)
+    public RelayICommand(Action<T> execute) : this(a => true, execute)
     {
     }
 

@@ -53,7 +53,7 @@ namespace de.BrileTia.Core.UI
     /// Initializs an new Instance of this class.
     /// </summary>
     /// <param name="execute">The ExecutedCallback cb</param>
-    public TaskRelayICommand(Action<T, Dispatcher> execute) : this(new Predicate<T>((T p) => true), execute)
+    public TaskRelayICommand(Action<T, Dispatcher> execute) : this(p => true, execute)
     {
     }
 
