@@ -11,8 +11,7 @@ namespace de.BrileTia.Core
             using (var ms = new MemoryStream(source))
             {
                 BinaryFormatter formatter = new BinaryFormatter();
-                Object desObj = formatter.Deserialize(ms);
-                return (T)desObj;
+                return (T)formatter.Deserialize(ms);
             }
         }
 

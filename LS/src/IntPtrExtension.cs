@@ -41,8 +41,7 @@ namespace de.BrileTia.Core
         /// </summary>
         public static T ToStruct<T>(this IntPtr ptr) where T : struct
         {
-            T retval = (T)Marshal.PtrToStructure(ptr, typeof(T));
-            return retval;
+            return (T)Marshal.PtrToStructure(ptr, typeof(T));
         }
     }
 }

@@ -19,9 +19,7 @@ namespace de.BrileTia.Core.Text
 
     public int CompareTo(string other)
     {
-      string str = String;
-
-      return AdvancedStringComparer.Instance.Compare(str, other);
+      return AdvancedStringComparer.Instance.Compare(String, other);
     }
 
     public int CompareTo(object obj)
@@ -32,9 +30,7 @@ namespace de.BrileTia.Core.Text
       }
       if(obj is AdvancedStringComparerProxy asProxy)
       {
-        var str = asProxy.String;
-
-        return CompareTo(str);
+        return CompareTo(asProxy.String);
       }
 
       return 1;

@@ -364,8 +364,7 @@ namespace de.BrileTia.Metro.Dialogs {
                                 if(value1 != null) {
                                     lineCount++;
                                 }
-                                List<string> value2 = null;
-                                while((value2 = CSVUtility.ReadNextCSVLine(reader, SeparatorChar)) != null) {
+                                while(CSVUtility.ReadNextCSVLine(reader, SeparatorChar) != null) {
                                     lineCount++;
                                 }
                                 LineCount = lineCount;
