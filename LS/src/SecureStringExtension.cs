@@ -21,9 +21,9 @@ namespace de.BrileTia.Core
         {
             if (source == null)
                 return null;
-            IntPtr zero = Marshal.SecureStringToGlobalAllocUnicode(source);
-            string result = Marshal.PtrToStringUni(zero);
-            Marshal.ZeroFreeGlobalAllocUnicode(zero);
+            IntPtr ptr = Marshal.SecureStringToGlobalAllocUnicode(source);
+            string result = Marshal.PtrToStringUni(ptr);
+            Marshal.ZeroFreeGlobalAllocUnicode(ptr);
             return result;
         }
     }

@@ -142,9 +142,9 @@ namespace de.BrileTia.Metro.Dialogs {
 
         CSVTargetField[] _TargetFields;
 
-        public CSVImportWindowViewModel(CSVImportDialog dialog, CSVImportWindow cSVImportWindow) {
+        public CSVImportWindowViewModel(CSVImportDialog dialog, CSVImportWindow window) {
             Dialog = dialog;
-            Window = cSVImportWindow;
+            Window = window;
         }
 
         public ICommand ChangeFileNameCommand {
@@ -344,24 +344,24 @@ namespace de.BrileTia.Metro.Dialogs {
                             using(var reader = OepnCurrentFile()) {
                                 int lineCount = 0;
                                 List<string> headerStrings = CSVUtility.ReadNextCSVLine(reader, SeparatorChar);
-                                List<string> value1 = FileHasHeader ? CSVUtility.ReadNextCSVLine(reader, SeparatorChar) : null;
+                                List<string> valueStrings = FileHasHeader ? CSVUtility.ReadNextCSVLine(reader, SeparatorChar) : null;
                                 if(headerStrings != null) {
                                     headerStrings.Trim(false, true);
-                                    if(value1 != null) {
-                                        value1.Trim(false, true);
+                                    if(valueStrings != null) {
+                                        valueStrings.Trim(false, true);
                                     }
                                     MapElement[] headerFields = new MapElement[headerStrings.Count];
                                     for(int i = 0; i < headerFields.Length; i++) {
                                         headerFields[i] = new MapElement(headerFields, SpaltenIndexZuName(i + 1)) { SourceField = headerStrings[i] };
                                         headerFields[i].TargetChanged += MapElement_TargetChanged;
-                                        if(value1 != null && i < value1.Count) {
-                                            headerFields[i].Value = (value1[i] ?? string.Empty).ReplaceWhiteSpaceCharsWithSpace();
+                                        if(valueStrings != null && i < valueStrings.Count) {
+                                            headerFields[i].Value = (valueStrings[i] ?? string.Empty).ReplaceWhiteSpaceCharsWithSpace();
                                         }
                                     }
                                     HeaderFields = headerFields;
                                     lineCount++;
                                 }
-                                if(value1 != null) {
+                                if(valueStrings != null) {
                                     lineCount++;
                                 }
                                 while(CSVUtility.ReadNextCSVLine(reader, SeparatorChar) != null) {
