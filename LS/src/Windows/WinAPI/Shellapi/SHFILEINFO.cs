@@ -8,7 +8,7 @@ namespace de.BrileTia.Core.Windows.WinAPI.Shellapi {
 		public int iIcon;
 		public uint dwAttributes;
 
-		[MarshalAs (UnmanagedType.ByValTStr, SizeConst = 260)]
+		[MarshalAs (UnmanagedType.ByValTStr, SizeConst = Constants.MAX_PATH)]
 		public string szDisplayName;
 
 		[MarshalAs (UnmanagedType.ByValTStr, SizeConst = 80)]
