@@ -44,6 +44,8 @@ namespace LS.Tests
                 using (var unsized = new ConsoleProgress { Max = 3 })
                 {
                     Assert.Equal(1, unsized.Increment());
+                    unsized.Value = 4;
+                    Assert.Equal(100, unsized.CurrentPercentage);
                 }
             }
             finally

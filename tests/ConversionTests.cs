@@ -18,6 +18,8 @@ namespace LS.Tests
             private int Hidden { get; set; }
             public int GetHidden() => Hidden;
             public void SetHidden(int value) => Hidden = value;
+            [System.Runtime.CompilerServices.IndexerName("Part")]
+            public string this[int index] { get { return Name; } set { } }
         }
 
         public class NotSerializable
@@ -33,6 +35,7 @@ namespace LS.Tests
             Assert.Equal(Color.Green, "green".ChangeType<Color>());
             Assert.Equal("Red", Color.Red.ChangeType<string>());
             Assert.Equal(2, Color.Green.ChangeType<int>());
+            Assert.IsType<int>(ObjectExtension.ChangeType(Color.Green, typeof(int)));
             Assert.Equal(1.5, "1.5".ChangeType<double>());
             Assert.Equal(2.25m, "2.25".ChangeType<decimal>());
             Assert.True("1".ChangeType<bool>());
@@ -88,6 +91,7 @@ namespace LS.Tests
             Assert.False(item.PropertiesAreEqual(shallow));
             Assert.False(item.PropertiesAreEqual(null));
             Assert.False(((Item)null).PropertiesAreEqual(item));
+            Assert.False(item.PropertiesAreEqual<object>(Tuple.Create(1, 2, 3)));
 
             Assert.True(0.IsDefaultValue());
             Assert.True(((object)null).IsDefaultValue());

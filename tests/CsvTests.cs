@@ -28,6 +28,7 @@ namespace LS.Tests
             Assert.Equal(new[] { "two" + Environment.NewLine + "lines", "x\"y" }, lines[1]);
             Assert.Equal(2, lines.Count);
             Assert.Null(CSVUtility.ReadNextCSVLine(reader, ';'));
+            Assert.Equal(new[] { "a", "open" + Environment.NewLine }, CSVUtility.ReadNextCSVLine(new StringReader("a;\"open\n"), ';'));
         }
 
         [Fact]

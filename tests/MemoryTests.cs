@@ -38,6 +38,7 @@ namespace LS.Tests
             Assert.Equal(7u, new byte[] { 0, 7, 0, 0, 0 }.GetUInt(1));
             Assert.Equal((byte)255, ((byte)250).AddClamp(10));
             Assert.Equal((byte)0, (-3).ClampByte());
+            Assert.Equal((byte)255, ulong.MaxValue.ClampByte());
             Assert.Equal((byte)255, 300.7.ToClampedByte());
             Assert.Equal((byte)3, 2.6.ToClampedByte());
             Assert.True(new byte[] { 1, 2 }.IsEqualTo(new byte[] { 1, 2 }));
@@ -45,6 +46,7 @@ namespace LS.Tests
             Assert.Equal("äb", Encoding.UTF8.GetBytes("äb").GetString());
             Assert.Equal(DateTimeExtenstion.Epoch.AddSeconds(86400), 86400.DateTimeFromUnixTimeStamp());
             Assert.Equal(86400, new DateTime(1970, 1, 2, 0, 0, 0, DateTimeKind.Utc).ToUnixTimeStamp());
+            Assert.Equal(86400, new DateTime(1970, 1, 2, 0, 0, 0, DateTimeKind.Utc).ToLocalTime().ToUnixTimeStamp());
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO.Pipes;
 using System.Threading;
 using System.Threading.Tasks;
 using de.BrileTia.Core;
@@ -22,6 +23,17 @@ namespace LS.Tests
             using (var client = AppMutex.Get(name))
             {
                 Assert.True(client.Exists);
+                client.SendOpenCommand("OpenMainWindow");
+            }
+            Assert.True(received.Task.Wait(5000));
+            Assert.Equal("OpenMainWindow", received.Task.Result);
+            received = new TaskCompletionSource<string>();
+            using (var broken = new NamedPipeClientStream(".", name, PipeDirection.Out))
+            {
+                broken.Connect(500);
+            }
+            using (var client = AppMutex.Get(name))
+            {
                 client.SendOpenCommand("OpenMainWindow");
             }
             Assert.True(received.Task.Wait(5000));

@@ -24,6 +24,11 @@ namespace LS.Tests
                     TraceHelper.WriteLine("inside", "Work");
                     trace.ReturnValue = 42;
                 }
+                TraceHelper.EnterExitTraceOptions = TraceHelperOptions.IncludeCallingMemberName | TraceHelperOptions.IncludeUniqueID;
+                using (new TraceHelper("Again"))
+                using (new TraceHelper("Again"))
+                {
+                }
                 TraceHelper.Filter = TraceFilterOptions.All & ~TraceFilterOptions.Warning;
                 TraceHelper.TraceWarning("hidden");
                 TraceHelper.TraceError("broken");
@@ -45,6 +50,7 @@ namespace LS.Tests
             Assert.Contains("broken", all);
             Assert.DoesNotContain("hidden", all);
             Assert.DoesNotContain("off", all);
+            Assert.DoesNotContain("[Name:Again] Exiting", all);
         }
     }
 }

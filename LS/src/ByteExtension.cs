@@ -29,7 +29,7 @@ namespace de.BrileTia.Core
 
         public static Byte ClampByte(this UInt64 val)
         {
-            return ClampByte((Int64)val);
+            return ClampByte((Int64)Math.Min(val, Byte.MaxValue));
         }
 
         public static Byte ClampByte(this UInt32 val)

@@ -48,7 +48,7 @@ namespace de.BrileTia.Core
             get
             {
                 if (this.Max != 0)
-                    return (int)Math.Round(((double)this.Value / this.Max) * 100);
+                    return (int)Math.Round(Math.Min((double)this.Value / this.Max, 1) * 100);
 
                 return 0;
             }

@@ -48,7 +48,7 @@ namespace de.BrileTia.Core
 
         public static Int64 ToUnixTimeStamp(this DateTime time)
         {
-            return (Int64)(time.Subtract(Epoch)).TotalSeconds;
+            return (Int64)(time.ToUniversalTime().Subtract(Epoch)).TotalSeconds;
         }
     }
 }

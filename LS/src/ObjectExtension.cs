@@ -72,6 +72,7 @@ namespace de.BrileTia.Core
                     if (targetType == typeof(string))
                         return obj.ToString();
                     Type underlyingSourceType = Enum.GetUnderlyingType(objType);
+                    obj = Convert.ChangeType(obj, underlyingSourceType);
                     if (targetType != underlyingSourceType)
                         obj = Convert.ChangeType(obj, targetType);
                     return obj;
@@ -237,8 +238,10 @@ namespace de.BrileTia.Core
                 return left.Equals(right);
             for (int i = 0; i < pi.Length; i++)
             {
-                if (pi[i].CanRead)
+                if (pi[i].CanRead && pi[i].GetIndexParameters().Length == 0)
                 {
+                    if (!pi[i].DeclaringType.IsInstanceOfType(right))
+                        return false;
                     object l = pi[i].GetValue(left), r = pi[i].GetValue(right);
                     if (l == null && r == null)
                         continue;
@@ -300,7 +303,7 @@ namespace de.BrileTia.Core
 
             foreach (PropertyInfo pi in target.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if (pi.CanRead && pi.CanWrite)
+                if (pi.CanRead && pi.CanWrite && pi.GetIndexParameters().Length == 0)
                 {
                     try
                     {
@@ -321,7 +324,7 @@ namespace de.BrileTia.Core
         {
             foreach (PropertyInfo pi in typeof(T).GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                if (pi.CanRead && pi.CanWrite)
+                if (pi.CanRead && pi.CanWrite && pi.GetIndexParameters().Length == 0)
                 {
                     try
                     {

@@ -44,6 +44,7 @@ namespace de.BrileTia.Core.Diagnostics {
 			public int IndentLevel;
 			public DateTime EnterTime;
 			public uint UniqeID;
+			public TraceInfo Outer;
 		}
 
 		private static readonly object indentLockObject = new object();
@@ -96,7 +97,8 @@ namespace de.BrileTia.Core.Diagnostics {
 
 			TraceInfo traceInfo = new TraceInfo();
 			traceInfo.UniqeID = uniqueId;
-			traceInfos.TryAdd(uniqueId, traceInfo);
+			traceInfos.TryGetValue(uniqueId, out traceInfo.Outer);
+			traceInfos[uniqueId] = traceInfo;
 
 			lock (indentLockObject) {
 				Trace.Indent();
@@ -148,6 +150,8 @@ namespace de.BrileTia.Core.Diagnostics {
 			uint uniqueId = CalculteTraceInfoHash(callingMemberName);
 			TraceInfo traceInfo;
 			traceInfos.TryRemove(uniqueId, out traceInfo);
+			if (traceInfo?.Outer != null)
+				traceInfos[uniqueId] = traceInfo.Outer;
 			
 			string line = "Exiting";
 

@@ -140,7 +140,7 @@ namespace de.BrileTia.Core.IO
                     break;
                 builder.AppendLine();
             }
-            if (line == null)
+            if (line == null && builder.Length == 0)
                 return null;
             segments.Add(builder.ToString());
             return segments;

@@ -153,6 +153,11 @@ namespace de.BrileTia.Core.Threading
           pipeServer.BeginRead(state.buffer, 0, state.buffer.Length, pipe_Receive, state);
         }
       }
+      else //Client left without the closing zero
+      {
+        pipeServer.Disconnect();
+        pipeServer.BeginWaitForConnection(pipe_Connected, null);
+      }
     }
 
     private struct ReadState
