@@ -267,7 +267,7 @@ namespace de.BrileTia.Metro.Dialogs {
                                                 row2.Add(cell.Key, value);
                                             }
                                             Dialog.InternalImportRow(row2);
-                                            if(++lineIndex % updateProgressEveryXElements == 0) {
+                                            if(System.Threading.Interlocked.Increment(ref lineIndex) % updateProgressEveryXElements == 0) {
                                                 pd.Value = reader.BaseStream.Position;
                                             }
                                         };
