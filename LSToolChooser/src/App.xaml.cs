@@ -139,6 +139,7 @@ namespace ToolChooser
             {
                 i.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
             }
+            icon.Dispose();
             ms.Position = 0;
             inf.IconStream = ms;
         }
